@@ -29,9 +29,9 @@ public class AdPopUp : MonoBehaviour
         if (UISceneManager.Instance.hasWon) return;
         if (UISceneManager.Instance.hasLost) return;
 
-        // Destroyed ads read as null. Pruning them lowers the count and pulls sortingCounter back
-        // by the same amount, so new ads keep stacking above the survivors.
-        sortingCounter -= activeAds.RemoveAll(ad => ad == null);
+        // Destroyed ads read as null. Pruning them lowers the count; sortingCounter is not pulled
+        // back, so new ads keep stacking above the survivors.
+        activeAds.RemoveAll(ad => ad == null);
 
         // At the cap nextSpawnTime is not moved, so it stays in the past and an ad appears on the
         // frame a slot frees up.

@@ -102,6 +102,7 @@ public class HackingGame : MonoBehaviour
         if (uiManager != null)
         {
             uiManager.UpdateRoundTimerBar(roundTimer, roundDuration);
+            uiManager.RefreshLiveTickers(totalGameTime, 0f);
         }
     }
 
@@ -170,16 +171,17 @@ public class HackingGame : MonoBehaviour
                 if (i % 2 == 0) 
                 {
                     int nextY = currentY;
-                    // Rerolls until the row differs, so the path never lands on a cell it has just
-                    // used. With gridHeight 1 this loop never ends.
-                    while (nextY == currentY) { nextY = UnityEngine.Random.Range(0, gridHeight); }
+                    // Rerolls until the row differs and its cell is not on the path yet, so the path
+                    // never lands on a cell it has already used. With gridHeight 1 this loop never
+                    // ends.
+                    while (nextY == currentY || matrix[currentX, nextY] != "") { nextY = UnityEngine.Random.Range(0, gridHeight); }
                     currentY = nextY;
                 }
                 else 
                 {
                     int nextX = currentX;
                     // Same reroll for columns; with gridWidth 1 it never ends.
-                    while (nextX == currentX) { nextX = UnityEngine.Random.Range(0, gridWidth); }
+                    while (nextX == currentX || matrix[nextX, currentY] != "") { nextX = UnityEngine.Random.Range(0, gridWidth); }
                     currentX = nextX;
                 }
             }
