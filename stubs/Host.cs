@@ -47,7 +47,7 @@ namespace UnityEngine
 
             List<MonoBehaviour> scripts = ActiveObjects().SelectMany(go => go.components.OfType<MonoBehaviour>())
                 .Where(s => s.live).ToList();
-            foreach (MonoBehaviour script in scripts.Where(s => !s.started))
+            foreach (MonoBehaviour script in scripts.Where(s => s.live && !s.started))
             {
                 script.started = true;
                 Call(script, "Start");
