@@ -1,5 +1,5 @@
-// Stand-in of TextMesh Pro, the engine's text package (not the package itself): the text components
-// that the scripts use, keeping their text and colour only. See README.md.
+// Stand-in of the Unity engine (not the engine itself): TextMesh Pro, the engine's text package, with
+// the text components that the scripts use, keeping their text and colour only. See README.md.
 using UnityEngine;
 
 namespace TMPro
