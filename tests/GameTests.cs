@@ -253,7 +253,7 @@ public class GameTests
     }
 
     [Fact]
-    public void CursorBackgroundAndClickSoundFollowThePlayer()
+    public void CursorBackgroundClickSoundAndGibberishMove()
     {
         Run("mouse 1920 1080", "wait 0.5");
         Assert.Equal(3f / (float)Math.Sqrt(10), Find("Cursor").transform.position.y, 2);
