@@ -17,6 +17,8 @@ public class HackingGame : MonoBehaviour
     [Header("Timers & Lifelines")]
     public float totalGameTime = 120f;
     public float roundDuration = 30f;
+    // The configured length of the match clock, which each enable restores.
+    private float matchDuration;
 
     [Header("Rounds & Rewards")]
     public int maxRounds = 3;
@@ -47,6 +49,7 @@ public class HackingGame : MonoBehaviour
 
     public void Awake()
     {
+        matchDuration = totalGameTime;
         // Reseeds from the clock so each enable gives a different grid; the cast to int keeps only
         // the low bits of the tick count.
         UnityEngine.Random.InitState((int)System.DateTime.Now.Ticks);
@@ -69,6 +72,7 @@ public class HackingGame : MonoBehaviour
         }
         currentAmount = 0f;
         totalReward = 0f;
+        totalGameTime = matchDuration;
         UnityEngine.Random.InitState((int)System.DateTime.Now.Ticks);
         roundTimer = roundDuration;
         isGameOver = false;

@@ -237,6 +237,10 @@ public class GameTests
         PickWrong(game);
         Assert.Null(Find("SlotsGame"));
         Assert.Contains(Host.ActiveObjects(), go => go.name == "Popup(Clone)" && Money(go.GetComponent<TMP_Text>().text) == reward);
+
+        // Opened again, the grid starts with the full match clock.
+        Run("wait 8", "click Gamble", "wait 0.9");
+        Assert.Equal("01:59", Text("MatchClock"));
     }
 
     [Fact]
