@@ -52,7 +52,7 @@ public class HackingGame : MonoBehaviour
         matchDuration = totalGameTime;
         // Reseeds from the clock so each enable gives a different grid; the cast to int keeps only
         // the low bits of the tick count.
-        UnityEngine.Random.InitState((int)System.DateTime.Now.Ticks);
+        UnityEngine.Random.InitState((int)DateTime.Now.Ticks);
         roundTimer = roundDuration;
         isGameOver = false;
         roundsPlayed = 0;
@@ -73,7 +73,7 @@ public class HackingGame : MonoBehaviour
         currentAmount = 0f;
         totalReward = 0f;
         totalGameTime = matchDuration;
-        UnityEngine.Random.InitState((int)System.DateTime.Now.Ticks);
+        UnityEngine.Random.InitState((int)DateTime.Now.Ticks);
         roundTimer = roundDuration;
         isGameOver = false;
         roundsPlayed = 0;
@@ -84,7 +84,7 @@ public class HackingGame : MonoBehaviour
         if (isGameOver) return;
 
         // Main Match Global Clock
-        totalGameTime -= UnityEngine.Time.deltaTime;
+        totalGameTime -= Time.deltaTime;
         if (totalGameTime <= 0f)
         {
             EndMatch();
@@ -96,7 +96,7 @@ public class HackingGame : MonoBehaviour
         }
 
         // Per-Round Dynamic Timeout
-        roundTimer -= UnityEngine.Time.deltaTime;
+        roundTimer -= Time.deltaTime;
         // A timeout counts as a played round with no reward, the same as a wrong pick.
         if (roundTimer <= 0f)
         {
@@ -296,8 +296,8 @@ public class HackingGame : MonoBehaviour
     {
         // Pays more for faster matches: with the defaults, finishing with 15 of 30 seconds left
         // gives a ratio of 0.5 and a reward of 30000.
-        float lerpRatio = UnityEngine.Mathf.Clamp01(roundTimer / roundDuration);
-        currentAmount = UnityEngine.Mathf.Round(UnityEngine.Mathf.Lerp(minReward, maxReward, lerpRatio));
+        float lerpRatio = Mathf.Clamp01(roundTimer / roundDuration);
+        currentAmount = Mathf.Round(Mathf.Lerp(minReward, maxReward, lerpRatio));
         totalReward = totalReward + currentAmount;
         if (uiManager != null)
         {

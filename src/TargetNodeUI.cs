@@ -32,8 +32,8 @@ public class TargetNodeUI : MonoBehaviour
             targetImageDisplay.color = targetColor;
         }
 
-        this.isPulseTarget = shouldPulse;
-        if (!this.isPulseTarget)
+        isPulseTarget = shouldPulse;
+        if (!isPulseTarget)
         {
             transform.localScale = baseScale;
         }
