@@ -27,8 +27,7 @@ public class GridCellUI : MonoBehaviour
         HexSpriteMap spriteMap = FindFirstObjectByType<HexSpriteMap>();
         if (spriteMap != null && cellImageDisplay != null)
         {
-            Sprite matchedImage = spriteMap.GetSpriteForCode(value);
-            cellImageDisplay.sprite = matchedImage;
+            cellImageDisplay.sprite = spriteMap.GetSpriteForCode(value);
         }
 
         GetComponent<Button>().onClick.AddListener(OnCellClicked);

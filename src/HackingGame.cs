@@ -213,8 +213,7 @@ public class HackingGame : MonoBehaviour
         if (isRowSelection && y != activeIndex) return false;
         if (!isRowSelection && x != activeIndex) return false;
 
-        string clickedCode = matrix[x, y];
-        currentBuffer.Add(clickedCode);
+        currentBuffer.Add(matrix[x, y]);
         IsCellUsed[x, y] = true;
 
         CheckStepMatching(x, y);

@@ -130,10 +130,9 @@ public class HackingGameUI : MonoBehaviour
             for (int x = 0; x < width; x++)
             {
                 GameObject newCell = Instantiate(cellPrefab, gridParent);
-                Button btn = newCell.GetComponent<Button>();
                 // Placeholder cells can't be clicked, so no picks happen during the 0.25 s
                 // transition.
-                btn.interactable = false;
+                newCell.GetComponent<Button>().interactable = false;
                 if (newCell.GetComponent<GridCellUI>() != null)
                 {
                     Image img = newCell.GetComponentInChildren<Image>();
@@ -197,8 +196,7 @@ public class HackingGameUI : MonoBehaviour
 
         for (int i = 0; i < fullSequence.Count; i++)
         {
-            GameObject newNodeGo = Instantiate(queueTextPrefab, queueParent);
-            TargetNodeUI nodeUI = newNodeGo.GetComponent<TargetNodeUI>();
+            TargetNodeUI nodeUI = Instantiate(queueTextPrefab, queueParent).GetComponent<TargetNodeUI>();
 
             if (nodeUI == null) continue;
 
@@ -206,18 +204,15 @@ public class HackingGameUI : MonoBehaviour
             // hidden.
             if (i < currentBufferCount)
             {
-                Sprite s = spriteMap.GetSpriteForCode(fullSequence[i]);
-                nodeUI.SetNodeSprite(s, new Color(1f, 1f, 1f, 0.3f), false);
+                nodeUI.SetNodeSprite(spriteMap.GetSpriteForCode(fullSequence[i]), new Color(1f, 1f, 1f, 0.3f), false);
             }
             else if (i == currentBufferCount)
             {
-                Sprite s = spriteMap.GetSpriteForCode(fullSequence[i]);
-                nodeUI.SetNodeSprite(s, Color.cyan, true);
+                nodeUI.SetNodeSprite(spriteMap.GetSpriteForCode(fullSequence[i]), Color.cyan, true);
             }
             else
             {
-                Sprite s = spriteMap.hiddenPlaceholderSprite;
-                nodeUI.SetNodeSprite(s, new Color(1f, 1f, 1f, 0.15f), false);
+                nodeUI.SetNodeSprite(spriteMap.hiddenPlaceholderSprite, new Color(1f, 1f, 1f, 0.15f), false);
             }
         }
     }
