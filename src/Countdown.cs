@@ -84,8 +84,8 @@ public class Countdown : MonoBehaviour
         {
             // This is the fraction of time already used: with timerRange 10 and 4 seconds left,
             // 0.6 of setLoseMoney is charged.
-            float percentLeft = 1f - (currentTime / timerRange);
-            MoneyManager.Instance.LoseMoneyByPercent(percentLeft);
+            float percentUsed = 1f - (currentTime / timerRange);
+            MoneyManager.Instance.LoseMoneyByPercent(percentUsed);
         }
     }
 }

@@ -59,11 +59,11 @@ public class MoneyManager : MonoBehaviour
             Random.Range(-randomOffset.y, randomOffset.y),
             Random.Range(-randomOffset.z, randomOffset.z));
 
-        GameObject temp = Instantiate(popupPrefab, point.position + offset, Quaternion.identity);
-        FloatingText ft = temp.GetComponent<FloatingText>();
+        GameObject popup = Instantiate(popupPrefab, point.position + offset, Quaternion.identity);
+        FloatingText ft = popup.GetComponent<FloatingText>();
         if (ft == null)
         {
-            ft = temp.AddComponent<FloatingText>();
+            ft = popup.AddComponent<FloatingText>();
         }
 
         // Zero counts as a gain and shows as "+$0".

@@ -126,10 +126,10 @@ public class WordMinigame : MonoBehaviour
         }
         else
         {
-            Text label2 = button.GetComponentInChildren<Text>();
-            if (label2 != null)
+            Text legacyLabel = button.GetComponentInChildren<Text>();
+            if (legacyLabel != null)
             {
-                label2.text = word;
+                legacyLabel.text = word;
             }
         }
 
